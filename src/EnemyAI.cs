@@ -165,7 +165,7 @@ public class EnemyAI : MonoBehaviour {
     // Update is called once per frame
     void Update () {
 
-        if (GameConstants.currentGameState != GameState.PLAY)
+        if (GameConstants.currentGameState != GameConstants.GameState.GamePlay)
         {
             return;
         }
@@ -577,7 +577,7 @@ public class EnemyAI : MonoBehaviour {
         }
         else
         {
-            if (isReached && !isDied && !isGotHit && GameConstants.currentGameState == GameState.PLAY)
+            if (isReached && !isDied && !isGotHit && GameConstants.currentGameState == GameConstants.GameState.GamePlay)
             {
                 isHitting = true;
                 // Range(0,10000) gives 0 to 9999, so modulo 3 makes attack A slightly more likely
@@ -630,7 +630,7 @@ public class EnemyAI : MonoBehaviour {
         }
         else
         {
-            if (isReached && !isDied && !isGotHit && GameConstants.currentGameState == GameState.PLAY)
+            if (isReached && !isDied && !isGotHit && GameConstants.currentGameState == GameConstants.GameState.GamePlay)
             {
                 isHitting = true;
                 switch (Random.Range(0, 10000) % 3)

@@ -162,7 +162,7 @@ public class MainMenu : MonoBehaviour
             unlockAllLevels.gameObject.SetActive(false);
         }
 
-        if (GameConstants.unlockedLevel <= 14)
+        if (GameConstants.unlockedLevel < 14)
         {
             levels.GetChild(GameConstants.unlockedLevel + 1).GetChild(1).GetComponent<Animator>().enabled = true;
         }

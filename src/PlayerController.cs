@@ -101,7 +101,7 @@ public class PlayerController : MonoBehaviour {
 
 	public void Update () {
 
-        if (GameConstants.currentGameState != GameConstants.GameState.Started)
+        if (GameConstants.currentGameState != GameConstants.GameState.GamePlay)
         {
             return;
         }
@@ -525,7 +525,7 @@ public class PlayerController : MonoBehaviour {
         // the order is 0, 2, unarmed (-1), then 0 again.
         if (currentWeapon >= 0)
         {
-            if (currentWeapon >= weaponUsed.Length - 1)
+            if (isNextWeapon && currentWeapon >= weaponUsed.Length - 1)
             {
                 currentWeapon = -1;
             }

@@ -1,0 +1,55 @@
+// Stand-in for Unity's Behaviour and MonoBehaviour: enabling, coroutines and Invoke, written for
+// this project; the frame loop that drives them is in Engine.cs.
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        [SerializeField] bool isEnabled = true;
+        internal bool awoken, live, started;
+
+        public bool enabled
+        {
+            get => isEnabled;
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                if (value) Engine.Wake(this);
+                else Engine.Sleep(this, false);
+            }
+        }
+
+        public bool isActiveAndEnabled => isEnabled && !destroyed && gameObject.activeInHierarchy;
+
+        /// <summary>The engine's own work for this component, once a frame after the scripts.</summary>
+        internal virtual void Tick() { }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        /// <summary>Runs the routine to its first yield now and the rest on later frames.</summary>
+        public void StartCoroutine(IEnumerator routine)
+        {
+            var started = new Engine.Routine { owner = this, steps = routine };
+            if (Engine.Advance(started)) Engine.routines.Add(started);
+        }
+
+        /// <summary>Stops that very routine, if it is running.</summary>
+        public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.steps == routine);
+
+        public void Invoke(string methodName, float time) =>
+            Engine.invokes.Add(new Engine.Routine { owner = this, method = methodName, at = Engine.time + time });
+    }
+
+    public class WaitForSeconds
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+}
