@@ -204,7 +204,7 @@ static class Scenes
         Make("Ring", root, 0, 10, "Ring").AddComponent<BoxCollider>().gameObject.AddComponent<RingController>();
         Make("Ground", root, tag: "Ground").AddComponent<BoxCollider>();
 
-        GameObject car = Make("PoliceCar", root, 0, 40);
+        GameObject car = Make("PoliceCar", root, 0, -30);
         car.AddComponent<BoxCollider>();
         NavMeshAgent carAgent = car.AddComponent<NavMeshAgent>();
         carAgent.speed = 2;
