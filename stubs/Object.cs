@@ -22,7 +22,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && Alive(this) is null;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => Engine.destroyQueue.Add(obj);
