@@ -331,7 +331,8 @@ public class EnemyAI : MonoBehaviour {
             }
 
             waitAtTargetTimer += Time.deltaTime;
-            if (waitAtTargetTimer <= atTargetWaitTime)
+            // An enemy without waypoints stays where it stopped.
+            if (waitAtTargetTimer <= atTargetWaitTime || patrolWayPoints.Length == 0)
             {
                 return;
             }
@@ -352,7 +353,10 @@ public class EnemyAI : MonoBehaviour {
     }
     void SetNextTarget()
     {
-        nav.destination = patrolWayPoints[wayPointIndex].position;
+        if (patrolWayPoints.Length > 0)
+        {
+            nav.destination = patrolWayPoints[wayPointIndex].position;
+        }
     }
 
     /// <summary>

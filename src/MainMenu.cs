@@ -157,7 +157,7 @@ public class MainMenu : MonoBehaviour
             levels.GetChild(i).GetChild(1).GetComponent<Animator>().enabled = false;
         }
         // hide the unlock all levels button if all levels are unlocked
-        if (GameConstants.unlockedLevel >= 15)
+        if (GameConstants.unlockedLevel >= 14)
         {
             unlockAllLevels.gameObject.SetActive(false);
         }

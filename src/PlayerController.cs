@@ -256,7 +256,7 @@ public class PlayerController : MonoBehaviour {
     public void AttackWithArmed()
     {
 
-        if (isDied || currentState == mAnimationStates.Attack || mAnimation.IsPlaying("Walk") || mAnimation.IsPlaying("running"))
+        if (isDied || currentState == mAnimationStates.AttackWithArmed || mAnimation.IsPlaying("Walk") || mAnimation.IsPlaying("running"))
         {
             return;
         }
@@ -286,7 +286,7 @@ public class PlayerController : MonoBehaviour {
 
         mAnimation.CrossFade(setCurrentAnimationState(mAnimationStates.SuperAttck01));
         mSoundManager.PlaySound((int)SoundManager.MSoundsType.SLASH);
-        StartCoroutine(showComboAttack());
+        StartCoroutine("showComboAttack");
     }
 
 
@@ -307,7 +307,7 @@ public class PlayerController : MonoBehaviour {
             mSoundManager.PlaySound((int)SoundManager.MSoundsType.DIGGER);
         }
 
-        StartCoroutine(showComboAttack());
+        StartCoroutine("showComboAttack");
     }
 
     public void WeaponSwitch()
@@ -332,7 +332,7 @@ public class PlayerController : MonoBehaviour {
     string setCurrentAnimationState(mAnimationStates pState)
     {
         // Every state change passes through here. Only its return value is used as the clip name.
-        StopCoroutine(showComboAttack());
+        StopCoroutine("showComboAttack");
         // Once dead, the state is pinned to Death whatever pState asks for.
         if (isDied)
         {

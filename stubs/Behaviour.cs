@@ -1,6 +1,7 @@
 // Stand-in for Unity's Behaviour and MonoBehaviour: enabling, coroutines and Invoke, written for
 // this project; the frame loop that drives them is in Engine.cs.
 using System.Collections;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -30,14 +31,28 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         /// <summary>Runs the routine to its first yield now and the rest on later frames.</summary>
-        public void StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine) => Start(new Engine.Routine { owner = this, steps = routine });
+
+        /// <summary>Starts the routine that this script's method of that name returns.</summary>
+        public void StartCoroutine(string methodName) => Start(new Engine.Routine
         {
-            var started = new Engine.Routine { owner = this, steps = routine };
+            owner = this,
+            method = methodName,
+            steps = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null)
+        });
+
+        static void Start(Engine.Routine started)
+        {
             if (Engine.Advance(started)) Engine.routines.Add(started);
         }
 
         /// <summary>Stops that very routine, if it is running.</summary>
         public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.steps == routine);
+
+        /// <summary>Stops this script's routines that were started by that method name.</summary>
+        public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.method == methodName);
+
+        public bool IsInvoking(string methodName) => Engine.invokes.Exists(r => r.owner == this && r.method == methodName);
 
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add(new Engine.Routine { owner = this, method = methodName, at = Engine.time + time });

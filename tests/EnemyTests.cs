@@ -59,6 +59,18 @@ public class EnemyTests : GameTest
         Play("wait 0.1");
         Assert.False(Enemy("PoliceGuard").isStartTracking);
         Assert.True(Enemy("PoliceGuard").isPatrolling);
+
+        StartLevel(0, 1);
+        Place("Player", 20, 18);
+        Play("wait 0.5");
+        Assert.True(Enemy("Police2").isStartTracking);
+        Place("Player", 20, 12);
+        Play("wait 0.1");
+        Assert.False(Enemy("Police2").isStartTracking);
+        Place("Player", 0, -5);
+        Play("wait 8");
+        Assert.Equal(12, At("Police2").z, 1);
+        Assert.True(Get<Animation>("Police2").IsPlaying("Idle"));
     }
 
     [Fact]

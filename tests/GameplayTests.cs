@@ -78,6 +78,8 @@ public class GameplayTests : GameTest
         Assert.Equal(PlayerController.mAnimationStates.Defend, Player.currentState);
         Play("send HUD DefendReleased\nwait 0.1");
         Assert.Equal(PlayerController.mAnimationStates.Idle, Player.currentState);
+        Play("send HUD PlayerComboAttack\nwait 0.3\nsend HUD PlayerGotHit\nwait 0.4");
+        Assert.True(PlayerAnimation.IsPlaying("GotHit"));
     }
 
     [Fact]

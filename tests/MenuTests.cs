@@ -63,6 +63,7 @@ public class MenuTests : GameTest
         Program.Start();
         Play("wait 0.1\nsend MainMenu Play\nsend MainMenu EpisodeSelected 0");
         for (int level = 0; level < 15; level++) Assert.False(Locked(level));
+        Assert.False(Shown("UnlockAllLevels"));
     }
 
     [Fact]
