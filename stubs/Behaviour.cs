@@ -31,23 +31,17 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         /// <summary>Runs the routine to its first yield now and the rest on later frames.</summary>
-        public void StartCoroutine(IEnumerator routine) => Start(new Engine.Routine { owner = this, steps = routine });
+        public void StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
 
         /// <summary>Starts the routine that this script's method of that name returns.</summary>
-        public void StartCoroutine(string methodName) => Start(new Engine.Routine
-        {
-            owner = this,
-            method = methodName,
-            steps = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null)
-        });
+        public void StartCoroutine(string methodName) => StartCoroutine(
+            (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
 
-        static void Start(Engine.Routine started)
+        void StartCoroutine(IEnumerator routine, string methodName)
         {
+            var started = new Engine.Routine { owner = this, steps = routine, method = methodName };
             if (Engine.Advance(started)) Engine.routines.Add(started);
         }
-
-        /// <summary>Stops that very routine, if it is running.</summary>
-        public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.steps == routine);
 
         /// <summary>Stops this script's routines that were started by that method name.</summary>
         public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.method == methodName);
