@@ -127,7 +127,7 @@ public class HUD : MonoBehaviour
 
             // Hidden once 5 seconds of scaled time have passed since the last
             // showEnemyProfileStatus call.
-            if (enemyProfileVisiblityCounter >= 5)//HideEnemyStatus
+            if (enemyProfileVisiblityCounter >= GameConstants.EnemyUIVisiblityCounterRange)//HideEnemyStatus
                 enemyProfile.SetActive(false);
 
             // Time.deltaTime is scaled, so at the 0.5 level-end speed the profile takes twice as
@@ -176,8 +176,8 @@ public class HUD : MonoBehaviour
         playerHealthBar.maxValue = mPlayerConroller.currentHealth;
         playerHealthBar.value = mPlayerConroller.currentHealth;
         // The 0–5 range matches the roughly five-second refill in ResetSuperPowerOption.
-        playerPowerStatusBar.maxValue = 5;
-        playerPowerStatusBar.value = 5;
+        playerPowerStatusBar.maxValue = GameConstants.SuperPowerRefileTime;
+        playerPowerStatusBar.value = GameConstants.SuperPowerRefileTime;
     }
 
     //this function to enable/disable the weapon switch button.
@@ -304,12 +304,12 @@ public class HUD : MonoBehaviour
         playerPowerStatusBar.value = 0;
         // Adds 0.1 every 0.1 seconds, about 50 steps or five seconds at normal speed. Float steps
         // can drift, so the value is set to exactly 5 afterwards.
-        for (float i = 0.1f; i < 5; i = i + 0.1f)
+        for (float i = 0.1f; i < GameConstants.SuperPowerRefileTime; i = i + 0.1f)
         {
             playerPowerStatusBar.value = i;
             yield return new WaitForSeconds(0.1f);
         }
-        playerPowerStatusBar.value = 5;
+        playerPowerStatusBar.value = GameConstants.SuperPowerRefileTime;
         superPowerBtn.interactable = true;
     }
 
@@ -323,7 +323,7 @@ public class HUD : MonoBehaviour
         enemyProfile.transform.GetChild(1).GetComponent<Slider>().maxValue = pTotalHealth;
         enemyProfile.transform.GetChild(1).GetComponent<Slider>().value = pCurrentHealth;
         // Hitting power is shown on a fixed 0–50 scale. The slider clamps larger values.
-        enemyProfile.transform.GetChild(2).GetComponent<Slider>().maxValue = 50;
+        enemyProfile.transform.GetChild(2).GetComponent<Slider>().maxValue = GameConstants.MaximumEnemyHittingPower;
         enemyProfile.transform.GetChild(2).GetComponent<Slider>().value = pHittingPower;
         enemyProfile.SetActive(true);
     }
@@ -334,7 +334,7 @@ public class HUD : MonoBehaviour
     {
         // The Loading scene loads GameConstants.currentScene, which is left unchanged, so the same
         // scene loads again.
-        SceneManager.LoadSceneAsync("Loading");
+        SceneManager.LoadSceneAsync(GameConstants.LOADING_SCREEN);
     }
 
     //in the Level Completed and Failed HUD these function will be used to active after the animation of HUD end here
@@ -345,7 +345,7 @@ public class HUD : MonoBehaviour
         // There is no upper check here. LevelComplete disables the next button after the last
         // level.
         GameConstants.currentLevel++;
-        SceneManager.LoadSceneAsync("Loading"); // load the loading scene
+        SceneManager.LoadSceneAsync(GameConstants.LOADING_SCREEN); // load the loading scene
     }
 
     //in the Level Completed and Failed HUD these function will be used to active after the animation of HUD end here
@@ -354,15 +354,15 @@ public class HUD : MonoBehaviour
     {
         // Read by MainMenu.Start to open the level panel directly instead of the main panel.
         GameConstants.isLevelSelection = true; // move the player to the level selection scene
-        GameConstants.currentScene = "MainMenu"; // load the main menu scene
-        SceneManager.LoadSceneAsync("Loading"); // load the loading scene
+        GameConstants.currentScene = GameConstants.MAIN_SCREEN; // load the main menu scene
+        SceneManager.LoadSceneAsync(GameConstants.LOADING_SCREEN); // load the loading scene
     }
 
     //in the Level Completed and Failed HUD these function will be used to active after the animation of HUD end here
     public void Home()
     {
-        GameConstants.currentScene = "MainMenu"; // load the main menu scene
-        SceneManager.LoadSceneAsync("Loading"); // load the loading scene
+        GameConstants.currentScene = GameConstants.MAIN_SCREEN; // load the main menu scene
+        SceneManager.LoadSceneAsync(GameConstants.LOADING_SCREEN); // load the loading scene
     }
 
     // active the HUD after the user press the pause button on the gameplay HUD
@@ -399,7 +399,7 @@ public class HUD : MonoBehaviour
         // Half speed gives a slow-motion finish until showLevelEndDelay restores it.
         Time.timeScale = 0.5f;
         // Levels run 0 to 14 per episode, so finishing level 14 leaves no next level.
-        if (GameConstants.currentLevel + 1 >= 15)//when levels ended
+        if (GameConstants.currentLevel + 1 >= GameConstants.Total_Levels_In_Game)//when levels ended
         {
             nextLevelBtn.interactable = (false);
         }

@@ -81,8 +81,8 @@ public class MainMenu : MonoBehaviour
         {
             GameConstants.isGamePlayVisited = true; //after platying first mission the onther menus get relaxed
             GameConstants.currentLevel = pLevel;
-            GameConstants.currentScene = "GamePlay"; // loading the game play scene
-            SceneManager.LoadSceneAsync("Loading"); //load the loading window
+            GameConstants.currentScene = GameConstants.GAMEPLAY_SCREEN; // loading the game play scene
+            SceneManager.LoadSceneAsync(GameConstants.LOADING_SCREEN); //load the loading window
         }
     }
 
@@ -141,7 +141,7 @@ public class MainMenu : MonoBehaviour
         // Defaults to 0, so level 0 is always open in a new episode.
         GameConstants.unlockedLevel = PlayerPrefs.GetInt("unlockedLevel_ep" + GameConstants.currentexpisode, 0);
 
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < GameConstants.Total_Levels_In_Game; i++)
         {
             if (i <= GameConstants.unlockedLevel)
             {
