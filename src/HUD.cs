@@ -138,21 +138,21 @@ public class HUD : MonoBehaviour
             //Static part of the menus
 
             //show level faided menu, when player dies
-            if (GameConstants.currentGameState == GameConstants.GameState.LevelFailed && !transform.GetChild(1).GetChild(1).gameObject.activeSelf && !isLevelFailed)
+            if (GameConstants.currentGameState == GameConstants.GameState.LevelFailed && !transform.GetChild(1).GetChild((int)GP_Menus.LevelFaided).gameObject.activeSelf && !isLevelFailed)
             {
                 // Set before the call so later frames skip this branch during the delay before the
                 // failed menu (menu child 1) becomes active.
                 isLevelFailed = true;
                 LevelFailed();
             } // check the player if he completed the level
-            else if (GameConstants.currentGameState == GameConstants.GameState.LevelCompleted && !transform.GetChild(1).GetChild(0).gameObject.activeSelf && !isLevelCompleted)
+            else if (GameConstants.currentGameState == GameConstants.GameState.LevelCompleted && !transform.GetChild(1).GetChild((int)GP_Menus.LevelCompleted).gameObject.activeSelf && !isLevelCompleted)
             {
                 // Same guard for the completed menu (menu child 0), which also appears only after
                 // that delay.
                 isLevelCompleted = true;
                 LevelComplete();
             }
-            else if (GameConstants.currentGameState == GameConstants.GameState.LevelObjective && !transform.GetChild(1).GetChild(3).gameObject.activeSelf)
+            else if (GameConstants.currentGameState == GameConstants.GameState.LevelObjective && !transform.GetChild(1).GetChild((int)GP_Menus.LevelObjective).gameObject.activeSelf)
             {
                 // Reopens the objective popup whenever the state says objective but menu child 3
                 // is inactive. LevelObjective activates it, so this fires once per entry.
