@@ -48,7 +48,7 @@ public class HUD : MonoBehaviour
 
     private bool isMapCamVisible = true;
 
-    private PlayerController mPlayerConroller; //to trigger the specific data from the user
+    private PlayerController mPlayerController; //to trigger the specific data from the user
     private EnemyAI mEnemyController;
     public GP_Menus currentMeue = GP_Menus.GamePlayHUD; // Active HUD, pause, failed, completed
 
@@ -107,19 +107,19 @@ public class HUD : MonoBehaviour
         // only in setPlayerStatus, so the refresh below must not run before that. Remaining kills
         // are the required count minus both death counters, e.g. 10 required with 3 police and 4
         // prisoners dead shows 3.
-        if (mPlayerConroller == null)// let the player loaded
+        if (mPlayerController == null)// let the player loaded
         {
             GameObject lPlayer = GameObject.Find("Player");
             if (lPlayer != null)
             {
-                mPlayerConroller = lPlayer.GetComponent<PlayerController>();
+                mPlayerController = lPlayer.GetComponent<PlayerController>();
                 setPlayerStatus();
             }
         }
         else
         {
             // update player health status
-            playerHealthBar.value = mPlayerConroller.currentHealth;
+            playerHealthBar.value = mPlayerController.currentHealth;
             // show prisoner release counter if there 
                 releaseCounter.text = (GameConstants.NoOfReleaseRequiredPerLevel[GameConstants.currentexpisode, GameConstants.currentLevel] - GameConstants.PrisonerSuccessfullyEscaped) + string.Empty;
             // show kill counter if there 
@@ -173,8 +173,8 @@ public class HUD : MonoBehaviour
         playerPowerStatusBar = playerProfile.transform.GetChild(2).GetComponent<Slider>();
         // The full bar equals the player's health at the moment they are found, and later values
         // are shown against that maximum.
-        playerHealthBar.maxValue = mPlayerConroller.currentHealth;
-        playerHealthBar.value = mPlayerConroller.currentHealth;
+        playerHealthBar.maxValue = mPlayerController.currentHealth;
+        playerHealthBar.value = mPlayerController.currentHealth;
         // The 0–5 range matches the roughly five-second refill in ResetSuperPowerOption.
         playerPowerStatusBar.maxValue = GameConstants.SuperPowerRefileTime;
         playerPowerStatusBar.value = GameConstants.SuperPowerRefileTime;
@@ -191,7 +191,7 @@ public class HUD : MonoBehaviour
     {
         // Setting the controller here also stops Update searching, since it searches only while
         // the field is null.
-        mPlayerConroller = pPlayer.GetComponent<PlayerController>();
+        mPlayerController = pPlayer.GetComponent<PlayerController>();
         setPlayerStatus();
     }
 
@@ -200,25 +200,25 @@ public class HUD : MonoBehaviour
     {
         // This and the player actions below need the player to have been found first. The
         // controller field is null until then.
-        mPlayerConroller.Jumping();
+        mPlayerController.Jumping();
     }
 
     // dying
     public void PlayerDying()
     {
-        mPlayerConroller.Died();
+        mPlayerController.Died();
     }
 
     //attack
     public void PlayerAttack()
     {
-        if (mPlayerConroller.isWeaponExist)
+        if (mPlayerController.isWeaponExist)
         {
-            mPlayerConroller.AttackWithArmed();
+            mPlayerController.AttackWithArmed();
         }
         else
         {
-            mPlayerConroller.Attack();
+            mPlayerController.Attack();
         }
     }
 
@@ -229,13 +229,13 @@ public class HUD : MonoBehaviour
         // refills the bar and re-enables it.
         superPowerBtn.interactable = false;
 
-        if (mPlayerConroller.isWeaponExist)
+        if (mPlayerController.isWeaponExist)
         {
-            mPlayerConroller.SuperAttack02();
+            mPlayerController.SuperAttack02();
         }
         else
         {
-            mPlayerConroller.SuperAttack01();
+            mPlayerController.SuperAttack01();
         }
         StartCoroutine(ResetSuperPowerOption());
     }
@@ -243,26 +243,26 @@ public class HUD : MonoBehaviour
     //swich weapon
     public void PlayerSwitchWeapon()
     {
-        mPlayerConroller.ShowNextWeapon(true);
+        mPlayerController.ShowNextWeapon(true);
     }
 
     //Taking hit
     public void PlayerGotHit()
     {
         // Fixed 10 damage per call.
-        mPlayerConroller.GotHit(10);
+        mPlayerController.GotHit(10);
     }
 
     //Defend
     public void Defend()
     {
-        mPlayerConroller.Defend();
+        mPlayerController.Defend();
     }
 
     //DefendReleased
     public void DefendReleased()
     {
-        mPlayerConroller.DefendReleased();
+        mPlayerController.DefendReleased();
     }
 
     //resarting the game or mission if required
