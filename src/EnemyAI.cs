@@ -126,8 +126,7 @@ public class EnemyAI : MonoBehaviour {
         // enemy.
         if (hasWeapon)
         {
-            int ctr = (int)releaseWeapon;
-            mWeapons.transform.GetChild(ctr).gameObject.SetActive(true);
+            mWeapons.transform.GetChild((int)releaseWeapon).gameObject.SetActive(true);
             currentHittingPower = 20;
             nav.stoppingDistance = 1.2f;
             StartCoroutine(HittingToPlayerWithWeapon());
@@ -487,9 +486,9 @@ public class EnemyAI : MonoBehaviour {
             showDeathAnimation(pIsLegHit);
             if (isWeaponReleased)
             {
-                int ctr = (int)releaseWeapon;
-                mWeapons.transform.GetChild(ctr).gameObject.SetActive(false);
-                Object weapon = Instantiate(releaseWeapons[ctr], new Vector3(transform.localPosition.x, transform.localPosition.y + 1.25f, transform.localPosition.z), Quaternion.identity);
+                int weaponIndex = (int)releaseWeapon;
+                mWeapons.transform.GetChild(weaponIndex).gameObject.SetActive(false);
+                Object weapon = Instantiate(releaseWeapons[weaponIndex], new Vector3(transform.localPosition.x, transform.localPosition.y + 1.25f, transform.localPosition.z), Quaternion.identity);
                 ResetReleasedWeaponName(weapon);
             }
             

@@ -401,7 +401,7 @@ public class HUD : MonoBehaviour
         // Levels run 0 to 14 per episode, so finishing level 14 leaves no next level.
         if (GameConstants.currentLevel + 1 >= GameConstants.Total_Levels_In_Game)//when levels ended
         {
-            nextLevelBtn.interactable = (false);
+            nextLevelBtn.interactable = false;
         }
         else // if more levels are not played
         {
